@@ -1,0 +1,8 @@
+namespace Obremex.Framework.Cloud
+{
+    public enum BrowserCmd
+    {
+        Nothing,
+        SetUserAgent,
+    }
+}
