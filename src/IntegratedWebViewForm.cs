@@ -83,7 +83,7 @@ namespace Obremex.Download
             List<Dictionary> seconds = new List<Dictionary>();
             seconds.Add(new Dictionary() { Name = "1", Value = "1" });
             seconds.Add(new Dictionary() { Name = "2", Value = "2" });
-            seconds.Add(new Dictionary() { Name = "3", Value = "4" });
+            seconds.Add(new Dictionary() { Name = "3", Value = "3" });
             seconds.Add(new Dictionary() { Name = "4", Value = "4" });
             seconds.Add(new Dictionary() { Name = "5", Value = "5" });
             seconds.Add(new Dictionary() { Name = "8", Value = "8" });
@@ -425,6 +425,14 @@ namespace Obremex.Download
 
         private void btnRefresh_Click(object sender, EventArgs e)
         {
+            foreach (string line in tbxUrls.Lines)
+            {
+                if (!String.IsNullOrEmpty(line.Trim()))
+                {
+                    LoadUrl(line.Trim());
+                    return;
+                }
+            }
         }
 
         public void LoadUrl(string url)
