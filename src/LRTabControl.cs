@@ -52,6 +52,7 @@ namespace Obremex.Download
         private SolidBrush brush_tc_bg = new SolidBrush(Color.White);
         private Font font_select = new Font("宋体", 9, FontStyle.Bold);
         private Pen pen_line = new Pen(Color.FromArgb(200, 200, 200, 200));
+        private bool isInTab = false;
         public LRTabControl()
         {
             SetStyles();
@@ -86,7 +87,7 @@ namespace Obremex.Download
             // The bottom rule spans the width with a 5-pixel inset at each end and sits 4 pixels
             // above the bottom edge.
             Point lineFirst = new Point(5, this.Height - 4);
-            Point lineEnd = new Point(this.Right - 5, this.Height - 4);
+            Point lineEnd = new Point(this.Width - 5, this.Height - 4);
 
             // The index i must stay in step with TabPages order, because GetTabRect is looked up
             // by position.
@@ -99,9 +100,9 @@ namespace Obremex.Download
                 // loop lands at the right edge of the last tab visited.
                 lineTop.X = lineBottom.X = theRect.Right;
                 lineBottom.Y = this.Height - 5;
-                // Selection is matched by Name, so every page that shares the selected page's Name
-                // is drawn as selected.
-                if (this.SelectedTab.Name == p.Name)
+                // Selection is matched by the page itself, so pages that share a Name (a page made
+                // in code has an empty one) are not all drawn as selected.
+                if (this.SelectedTab == p)
                 {
                     float x = p.Left;
                     float y = (theRect.Y < p.Top ? p.Top : theRect.Y);
@@ -155,20 +156,26 @@ namespace Obremex.Download
         protected override void OnMouseMove(MouseEventArgs e)
         {
             int i = 0;
+            bool inTab = false;
             foreach (object obj in this.TabPages)
             {
                 TabPage tp = (TabPage)obj;
                 Rectangle PageRect = this.GetTabRect(i);
-                // A repaint is requested only while the pointer is inside a tab. Moving over the
-                // empty strip area does not clear a stale hover until the pointer leaves the
-                // control.
+                // A repaint is requested while the pointer is inside a tab, and once more when it
+                // moves on to the empty strip area, which clears the stale hover.
                 if (e.X > PageRect.Left && e.X < PageRect.Right)
                     if (e.Y > PageRect.Top && e.Y < PageRect.Bottom)
                     {
+                        inTab = true;
                         this.Invalidate();
                     }
                 i++;
             }
+            if (isInTab && !inTab)
+            {
+                this.Invalidate();
+            }
+            isInTab = inTab;
         }
         protected override void OnMouseLeave(EventArgs e)
         {
