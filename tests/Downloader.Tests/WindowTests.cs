@@ -26,7 +26,11 @@ namespace Obremex.Download.Tests
             server.Pages["/p2"] = "<html><head><title>Two</title></head><body><img src=\"c.png\"><img src=\"d.png\"></body></html>";
         }
 
-        public void Dispose() => server.Dispose();
+        public void Dispose()
+        {
+            server.Dispose();
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+        }
 
         private Site images() => new Site(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "templates", "images.json")) { Parent = new Core.Task() };
 
