@@ -125,7 +125,6 @@ namespace Obremex.Download
                 setTip(LoginTip);
             }
 
-            this.WindowState = FormWindowState.Maximized;
             this.timer1.Start();
 
             if (this.site != null)
@@ -173,6 +172,7 @@ namespace Obremex.Download
                     return;
                 }
                 Process.Start("https://go.microsoft.com/fwlink/p/?LinkId=2124703");
+                return;
             }
 
             // 1. 创建 CoreWebView2Environment 选项
@@ -371,8 +371,9 @@ namespace Obremex.Download
                     curSet.Status = SetStatus.Loaded;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Global.logs.AddInfo(ex.Message);
                 // 确保在异常情况下释放资源
                 contentStream?.Dispose();
                 memoryStream?.Dispose();
@@ -468,7 +469,7 @@ namespace Obremex.Download
                     site.run_script_commond = "";
                     try
                     {
-                        this.webView21.CoreWebView2?.ExecuteScriptAsync(script);
+                        this.webView21.CoreWebView2?.ExecuteScriptAsync(script).ContinueWith(t => Global.logs.AddInfo(t.Exception.InnerException.Message), TaskContinuationOptions.OnlyOnFaulted);
                     }
                     catch (Exception ex)
                     {
