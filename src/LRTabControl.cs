@@ -147,6 +147,7 @@ namespace Obremex.Download
              
             g.DrawLine(pen_line, lineTop, lineBottom);
             g.DrawLine(pen_line, lineFirst, lineEnd);
+            sf.Dispose();
         }
         protected override void OnPaint(PaintEventArgs e)
         {
@@ -176,12 +177,25 @@ namespace Obremex.Download
                 this.Invalidate();
             }
             isInTab = inTab;
+            base.OnMouseMove(e);
         }
         protected override void OnMouseLeave(EventArgs e)
         {
             // Repainting on leave clears the hover highlight, because MousePosition now lies
             // outside every tab.
             this.Invalidate();
+            base.OnMouseLeave(e);
+        }
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                brush_tc_font.Dispose();
+                brush_tc_bg.Dispose();
+                font_select.Dispose();
+                pen_line.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }
