@@ -183,12 +183,12 @@ namespace Obremex.Download
 
             // 2. 使用选项初始化 CoreWebView2Environment
 
-            string userFolder = System.Windows.Forms.Application.StartupPath + "\\" + "webview2_x86_137";
-            if (!Directory.Exists(userFolder))
+            string browserFolder = System.Windows.Forms.Application.StartupPath + "\\" + "webview2_x86_137";
+            if (!Directory.Exists(browserFolder))
             {
-                userFolder = "";
+                browserFolder = "";
             }
-            environment = await CoreWebView2Environment.CreateAsync(userFolder, null, environmentOptions);
+            environment = await CoreWebView2Environment.CreateAsync(browserFolder, null, environmentOptions);
 
             // 3. 初始化 WebView2 控件
             await this.webView21.EnsureCoreWebView2Async(this.environment);
