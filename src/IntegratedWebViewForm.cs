@@ -298,7 +298,7 @@ namespace Obremex.Download
             {
                 return;
             }
-            if (e.Response.StatusCode != 200)
+            if (e.Response.StatusCode != (int)HttpStatusCode.OK)
             {
                 return;
             }

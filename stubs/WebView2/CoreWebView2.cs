@@ -119,7 +119,7 @@ namespace Microsoft.Web.WebView2.Core
                 {
                     answer.GetResponseStream().CopyTo(body);
                     response.content = body.ToArray();
-                    response.StatusCode = http != null ? (int)((HttpWebResponse)answer).StatusCode : 200;
+                    response.StatusCode = (int)(http != null ? ((HttpWebResponse)answer).StatusCode : HttpStatusCode.OK);
                     for (int i = 0; http != null && i < answer.Headers.Count; i++)
                     {
                         response.Headers.values[answer.Headers.GetKey(i)] = answer.Headers.Get(i);
