@@ -738,7 +738,7 @@ namespace Obremex.Download
                     isFinished = true;
                     foreach (var q in set.Photos)
                     {
-                        DownloadStatus status = ((IGatherObject)q).Status;
+                        DownloadStatus status = q.Status;
                         if (status == DownloadStatus.Processing || status == DownloadStatus.NeedRetry || status == DownloadStatus.NotStart)
                         {
                             isFinished = false;
