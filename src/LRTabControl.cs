@@ -104,10 +104,6 @@ namespace Obremex.Download
                 // in code has an empty one) are not all drawn as selected.
                 if (this.SelectedTab == p)
                 {
-                    float x = p.Left;
-                    float y = (theRect.Y < p.Top ? p.Top : theRect.Y);
-                    RectangleF rf = new RectangleF(0, y, x, theRect.Height);
-                    isHover = true;
                     g.DrawString(p.Text, font_select, System.Drawing.SystemBrushes.Highlight, theRect, sf);
                     // The selected tab skips the hover test, so hovering over it never changes how
                     // it looks.
@@ -158,9 +154,8 @@ namespace Obremex.Download
         {
             int i = 0;
             bool inTab = false;
-            foreach (object obj in this.TabPages)
+            foreach (TabPage tp in this.TabPages)
             {
-                TabPage tp = (TabPage)obj;
                 Rectangle PageRect = this.GetTabRect(i);
                 // A repaint is requested while the pointer is inside a tab, and once more when it
                 // moves on to the empty strip area, which clears the stale hover.
